@@ -126,6 +126,8 @@ public class CarController : MonoBehaviour
         // The idle loop starts two seconds late; the touch pitch code below only runs while this
         // source is playing, so the gas pad does nothing on a device until then.
         carIdle_audio.PlayDelayed(2);
+        EngineStart = false;
+        StartTheCar = true;
 
        
 
