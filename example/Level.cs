@@ -112,7 +112,7 @@ public class Level
             horses[i].AddComponent<Animation>();
             setup.horseArrow[i] = Make("arrow" + (i + 1), 0, 0, 0, false, true, horses[i]);
             parked[i] = Make("parked" + (i + 1), 40 + 3 * i, 0, 0);
-            spots[i] = Make("spot" + (i + 1), 30 + 10 * i, 0, 0);
+            spots[i] = Make("spot" + (i + 1), 40 + 10 * i, 0, 0);
         }
         for (int i = 0; i < horseCount; i++)
         {
