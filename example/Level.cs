@@ -177,6 +177,7 @@ public class Level
                         wheel.GetComponent<WheelCollider>().rpm = float.Parse(w[1]);
                     return;
                 case "show": Show(); return;
+                case "": return;
                 case "escape": Input.keysDown.Add(KeyCode.Escape); break;
                 case "down":
                     GameObject pressed = GameObject.Find(w[1]);
