@@ -423,8 +423,8 @@ public class CarController : MonoBehaviour
                 GasPad.transform.localRotation = Quaternion.Euler(30, 0, 0);
 
                 // Motor power comes at a fixed 0.6 of enginePower, with the sign following the
-                // gear, and only up to maxSpeed.
-                if (currentSpeed <= maxSpeed)
+                // gear, and only up to maxSpeed either way.
+                if (Mathf.Abs(currentSpeed) <= maxSpeed)
                 {
                     if (isForwardGear)
                     {
@@ -438,16 +438,19 @@ public class CarController : MonoBehaviour
             }
             else if (!apply_gas)
             {
-                // With no gas, wheels 2 to 5 get deacclerationSpeed as brake torque so the truck
-                // coasts to a stop; this needs at least six wheel transforms.
+                // With no gas, wheels 2 and 3, and 4 and 5 on a truck with more tires, get
+                // deacclerationSpeed as brake torque so the truck coasts to a stop.
                 GetCollider(2).brakeTorque = deacclerationSpeed;
                 GetCollider(3).brakeTorque = deacclerationSpeed;
-                GetCollider(4).brakeTorque = deacclerationSpeed;
-                GetCollider(5).brakeTorque = deacclerationSpeed;
                 GetCollider(2).motorTorque = 0;
                 GetCollider(3).motorTorque = 0;
-                GetCollider(4).motorTorque = 0;
-                GetCollider(5).motorTorque = 0;
+                if (isGameHasMoreTires)
+                {
+                    GetCollider(4).brakeTorque = deacclerationSpeed;
+                    GetCollider(5).brakeTorque = deacclerationSpeed;
+                    GetCollider(4).motorTorque = 0;
+                    GetCollider(5).motorTorque = 0;
+                }
 
             }
             if (apply_brakes)
@@ -464,7 +467,7 @@ public class CarController : MonoBehaviour
             GetCollider(0).steerAngle = steer;
             GetCollider(1).steerAngle = steer;
 
-            // Any brake overrides gas: both axles brake and the rear motor torque is set to zero.
+            // Any brake overrides gas: both axles brake and their motor torque is set to zero.
             if (brake > 0)
             {
 
@@ -474,17 +477,18 @@ public class CarController : MonoBehaviour
                 GetCollider(3).brakeTorque = brake;
                 GetCollider(2).motorTorque = 0;
                 GetCollider(3).motorTorque = 0;
+                GetCollider(0).motorTorque = 0;
+                GetCollider(1).motorTorque = 0;
 
             }
             else
             {
 
-                // Clearing brake torque here also clears the coasting brake set above on wheels 2
-                // and 3, so they are driven whenever the brake is off.
+                // Wheels 2 and 3 keep the coasting brake set above while there is no gas.
                 GetCollider(0).brakeTorque = 0;
                 GetCollider(1).brakeTorque = 0;
-                GetCollider(2).brakeTorque = 0;
-                GetCollider(3).brakeTorque = 0;
+                GetCollider(2).brakeTorque = apply_gas ? 0 : deacclerationSpeed;
+                GetCollider(3).brakeTorque = apply_gas ? 0 : deacclerationSpeed;
                 GetCollider(2).motorTorque = power;
                 GetCollider(3).motorTorque = power;
                 // Four-wheel drive adds motor torque to the steering wheels 0 and 1 as well.

@@ -43,6 +43,7 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180 / System.Math.PI);
         // Adding zero turns -0 into 0, which Unity's runtime prints without a sign.
         public static float Round(float f) { return (float)System.Math.Round(f) + 0f; }
+        public static float Abs(float f) { return System.Math.Abs(f); }
         public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
         public static float Clamp(float value, float min, float max) { return System.Math.Clamp(value, min, max); }
         public static float DeltaAngle(float current, float target)

@@ -74,10 +74,21 @@ public class CarControllerTests : Play
     }
 
     [Fact]
+    public void AFourWheelTruckRunsItsWholeUpdate()
+    {
+        Level level = Start("level2");
+        level.car.wheels = level.car.wheels.Take(4).ToArray();
+        level.car.isGameHasMoreTires = false;
+        Do(level, "play;wait 0.1;rpm 100;wait 0.1");
+        Assert.Equal(18, level.car.currentSpeed);
+    }
+
+    [Fact]
     public void PhoneFingersWorkThePadsAndLiftingThemAllLetsGo()
     {
-        Level level = Start("level2 phone", "play;wait 0.1;down gas;down brake");
+        Level level = Start("level2 phone", "set fourwheeldrive 1;play;wait 0.1;down gas;down brake");
         Assert.Equal(0, Wheel(level, 2).motorTorque);
+        Assert.Equal(0, Wheel(level, 0).motorTorque);
         Assert.Equal(50, Wheel(level, 0).brakeTorque);
         Do(level, "down gear;down joystick");
         Assert.False(level.car.isForwardGear);
