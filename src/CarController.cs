@@ -56,7 +56,7 @@ public class CarController : MonoBehaviour
     public float totalRotation = 0.0f;
     private bool reachedMaxRotation = false;
     bool isMouseUp;
-    int platform;
+    RuntimePlatform platform;
     RaycastHit hitt;
     public int i;
     RaycastHit hit;
@@ -79,7 +79,7 @@ public class CarController : MonoBehaviour
         isjoystickup = true;
         apply_gas = false;
         apply_brakes = false;
-        platform = (int)Application.platform;
+        platform = Application.platform;
         // CarController is the truck's steering, pedals and wheel physics; this lookup returns
         // this same component, so carscript always refers to itself.
         carscript = (CarController)transform.GetComponent("CarController");
@@ -215,7 +215,7 @@ public class CarController : MonoBehaviour
             {
                 // On a phone, lifting every finger releases both pedals, because a lift that
                 // happens off a pad never reaches the Ended handling below.
-                if (platform == (int)RuntimePlatform.Android || platform == (int)RuntimePlatform.IPhonePlayer)
+                if (platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer)
                 {
                     power = 0;
                     brake = 0;
@@ -226,7 +226,7 @@ public class CarController : MonoBehaviour
             touchDown = false;
             // In the editor the mouse stands in for one finger: gas counts only while the button
             // is held, and brake and gear react only to a new press.
-            if (platform == (int)RuntimePlatform.OSXEditor || platform == (int)RuntimePlatform.WindowsEditor)
+            if (platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor)
             {
                 ray = hcamera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hit))
