@@ -310,7 +310,6 @@ public class CarController : MonoBehaviour
             }
             else
             {
-                bool temp = false;
                 // The first pass handles presses and lifts for every finger, so gas and brake can
                 // be held with two fingers at once.
                 for (i = 0; i < TouchCount&&!isGameOver; i++)
@@ -463,7 +462,7 @@ public class CarController : MonoBehaviour
             }
 
 
-            power = power * enginePower * 1;
+            power = power * enginePower;
             GetCollider(0).steerAngle = steer;
             GetCollider(1).steerAngle = steer;
 
