@@ -172,9 +172,9 @@ public class CarController : MonoBehaviour
     private string previousCollider= string.Empty;
     public float Brake;
 
-    public void isGameStarted(bool temp)
+    public void isGameStarted(bool started)
     {
-        isGameStart = temp;
+        isGameStart = started;
     }
     public void Default()
     {
